@@ -55,6 +55,7 @@ public class UIController : MonoBehaviour {
 	}
 
 	public void UnlockAll (string val) {
+		PlayerPrefs.SetInt ("Unlock_All", 1);
 	}
 		
 	void SetServerValues () {
