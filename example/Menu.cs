@@ -127,10 +127,10 @@ public static class Menu {
 		Frames ();
 		Dictionary<GameObject, string> before = Report (new Dictionary<GameObject, string> ());
 		string line;
-		while ((line = Console.ReadLine ()) != null) {
-			if (line.Trim () != "") {
-				Console.WriteLine ("> " + line.Trim ());
-				Press (line.Trim ());
+		while ((line = Console.ReadLine ()?.Trim ()) != null) {
+			if (line != "") {
+				Console.WriteLine ("> " + line);
+				Press (line);
 				Frames ();
 				before = Report (before);
 			}
