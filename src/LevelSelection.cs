@@ -160,7 +160,7 @@ public class LevelSelection : MonoBehaviour {
 	}
 
 	public void BackBtnClicked () {
-		StartCoroutine (WaitForDelay (0));
+		uiController.StartCoroutine (WaitForDelay (0));
 		playBtn.SetActive (false);
 		mainMenuPanel.SetActive (true);
 		gameObject.SetActive (false);

@@ -51,7 +51,8 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Switching an object on runs Awake the first time and OnEnable every time.
+		/// Switching an object on runs Awake the first time and OnEnable every time; switching it off
+		/// stops the coroutines of its scripts.
 		/// </summary>
 		public void SetActive (bool value) {
 			if (value != activeSelf) {
@@ -60,6 +61,8 @@ namespace UnityEngine {
 					foreach (MonoBehaviour script in components.OfType<MonoBehaviour> ().ToList ()) {
 						Host.Enable (script);
 					}
+				} else {
+					Host.Stop (this);
 				}
 			}
 		}
@@ -95,7 +98,7 @@ namespace UnityEngine {
 		}
 
 		public void StartCoroutine (IEnumerator routine) {
-			Host.Resume (routine);
+			Host.Resume (this, routine);
 		}
 
 		/// <summary>
@@ -115,7 +118,7 @@ namespace UnityEngine {
 	public static class Host {
 		const float step = 1f / 60;
 		static float time;
-		static readonly List<(IEnumerator routine, float wakeAt)> routines = new List<(IEnumerator, float)> ();
+		static readonly List<(MonoBehaviour owner, IEnumerator routine, float wakeAt)> routines = new List<(MonoBehaviour, IEnumerator, float)> ();
 
 		public static void NewScene () {
 			GameObject.all.Clear ();
@@ -136,10 +139,14 @@ namespace UnityEngine {
 			script.Send ("OnEnable");
 		}
 
-		internal static void Resume (IEnumerator routine) {
+		internal static void Resume (MonoBehaviour owner, IEnumerator routine) {
 			if (routine.MoveNext ()) {
-				routines.Add ((routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
+				routines.Add ((owner, routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
 			}
+		}
+
+		internal static void Stop (GameObject obj) {
+			routines.RemoveAll (r => r.owner.gameObject == obj);
 		}
 
 		public static void RunFrame () {
@@ -156,8 +163,8 @@ namespace UnityEngine {
 			}
 			var due = routines.Where (r => r.wakeAt <= time).ToList ();
 			routines.RemoveAll (due.Contains);
-			foreach (var (routine, wakeAt) in due) {
-				Resume (routine);
+			foreach (var (owner, routine, wakeAt) in due) {
+				Resume (owner, routine);
 			}
 		}
 

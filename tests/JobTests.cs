@@ -95,6 +95,7 @@ public class JobTests {
 		UIController ui = Open ();
 		LevelSelection levels = ui.levelSelection;
 		ui.PressedMissionMode (1);
+		Frames (1);
 		levels.LevelsClick (1);
 		levels.BackBtnClicked ();
 		Assert.False (levels.playBtn.activeSelf || levels.gameObject.activeSelf);
