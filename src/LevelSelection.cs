@@ -67,8 +67,7 @@ public class LevelSelection : MonoBehaviour {
 	}
 
 	public static int GetTotalUnlockLevels () {
-		int val = PlayerPrefs.GetInt ("MissionMode_" + UIController.SelectedMissionMode);
-		return val;
+		return PlayerPrefs.GetInt ("MissionMode_" + UIController.SelectedMissionMode);
 	}
 
 	/// <summary>
@@ -85,8 +84,7 @@ public class LevelSelection : MonoBehaviour {
 	}
 
 	public static int GetTotalStarsInEachLevel (int levelno) {
-		int val = PlayerPrefs.GetInt ("MissionModeStars_" + UIController.SelectedMissionMode + "_" + levelno, 0);
-		return val;
+		return PlayerPrefs.GetInt ("MissionModeStars_" + UIController.SelectedMissionMode + "_" + levelno, 0);
 	}
 
 	/// <summary>
