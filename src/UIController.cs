@@ -146,11 +146,10 @@ public class UIController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The parameter shadows the storeUI field. Passing false to SetParent keeps the copy's local
-	/// layout under this canvas object.
+	/// Passing false to SetParent keeps the copy's local layout under this canvas object.
 	/// </summary>
-	void PopUpShow (GameObject storeUI) {
-		PopUpObj= Instantiate (storeUI);
+	void PopUpShow (GameObject popUp) {
+		PopUpObj= Instantiate (popUp);
 		PopUpObj.gameObject.transform.SetParent (gameObject.transform, false);
 	}
 		
